@@ -134,8 +134,8 @@ namespace svgISBN
 				}
 			}
 
-			// Ten digits are prefixed with 978, so idigs[12] then holds the last digit of the
-			// 10-digit input.
+			// Ten digits are prefixed with 978; idigs[12] then holds the ISBN-10's own check digit
+			// until the computed one replaces it below.
 			bool done10 = false;
 			if (j == 10)
 			{
@@ -165,14 +165,15 @@ namespace svgISBN
 			}
 
 			int checkDig = checkDigit_ISBN13(ISBN13);
-			// A mismatch only prints a warning; the digit is overwritten below either way.
+			// A mismatch only prints a warning; idigs[12] takes the computed digit either way.
 			if (checkDig != idigs[12])
 			{
 				Console.WriteLine("Check digit doesn't match " + checkDig + "; not a valid ISBN.");
 			}
 
-			char[] cArr = ISBN13.ToCharArray();
-			cArr[12] = digitToChar(checkDigit_ISBN13(ISBN13));
+			idigs[12] = checkDig;
+			char[] cArr = new char[13];
+			for (i=0; i<13; i++) cArr[i] = digitToChar(idigs[i]);
 
 			ISBN13 = new string(cArr);
 

@@ -50,6 +50,18 @@ namespace svgISBN.Tests
 			Assert.DoesNotContain("Check digit doesn't match", output);
 		}
 
+		[Theory]
+		[InlineData("0306406152", true)]
+		[InlineData("9780306406158", true)]
+		[InlineData("978-0-306-40615-7", false)]
+		public void CorrectedISBN_IsInHeadingAndBars(string input, bool warned)
+		{
+			string output = run(input);
+			Assert.Contains("<h2>Corrected ISBN-13:9780306406157</h2>", output);
+			Assert.Equal(warned, output.Contains("Check digit doesn't match 7; not a valid ISBN."));
+			Assert.Equal(modules9780306406157, modules(output));
+		}
+
 		[Fact]
 		public void WrongInput_PrintsOneLineMessage()
 		{
