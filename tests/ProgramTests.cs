@@ -43,7 +43,7 @@ namespace svgISBN.Tests
 		}
 
 		[Fact]
-		public void CheckDigit_SumOfTen_IsZero()
+		public void CheckDigit_RemainderZero_IsZero()
 		{
 			string output = run("9783161484100");
 			Assert.Contains("<h2>Corrected ISBN-13:9783161484100</h2>", output);
