@@ -132,6 +132,7 @@ namespace svgISBN
 					int.TryParse("" + cs[i], out d);
 					idigs[j++] = d;
 				}
+				else if (j == 9 && Char.ToUpper(cs[i]) == 'X') idigs[j++] = 10; // an ISBN-10's check character X
 			}
 
 			// Ten digits are prefixed with 978; idigs[12] then holds the ISBN-10's own check digit
@@ -165,8 +166,9 @@ namespace svgISBN
 			}
 
 			int checkDig = checkDigit_ISBN13(ISBN13);
-			// A mismatch only prints a warning; idigs[12] takes the computed digit either way.
-			if (checkDig != idigs[12])
+			// A mismatch only prints a warning; idigs[12] takes the computed digit either way. An
+			// ISBN-10's own check digit is not an ISBN-13 one, so it is not compared.
+			if (!done10 && checkDig != idigs[12])
 			{
 				Console.WriteLine("Check digit doesn't match " + checkDig + "; not a valid ISBN.");
 			}

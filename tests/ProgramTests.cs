@@ -51,7 +51,7 @@ namespace svgISBN.Tests
 		}
 
 		[Theory]
-		[InlineData("0306406152", true)]
+		[InlineData("0306406152", false)]
 		[InlineData("9780306406158", true)]
 		[InlineData("978-0-306-40615-7", false)]
 		public void CorrectedISBN_IsInHeadingAndBars(string input, bool warned)
@@ -60,6 +60,14 @@ namespace svgISBN.Tests
 			Assert.Contains("<h2>Corrected ISBN-13:9780306406157</h2>", output);
 			Assert.Equal(warned, output.Contains("Check digit doesn't match 7; not a valid ISBN."));
 			Assert.Equal(modules9780306406157, modules(output));
+		}
+
+		[Fact]
+		public void ISBN10_CheckCharacterX_IsAccepted()
+		{
+			string output = run("080442957X");
+			Assert.StartsWith("<br><h2>Corrected ISBN-13:9780804429573</h2><br>", output);
+			Assert.Equal(modules(run("9780804429573")), modules(output));
 		}
 
 		[Fact]
