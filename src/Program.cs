@@ -132,7 +132,7 @@ namespace svgISBN
 					int.TryParse("" + cs[i], out d);
 					idigs[j++] = d;
 				}
-				else if (j == 9 && Char.ToUpper(cs[i]) == 'X') idigs[j++] = 10; // an ISBN-10's check character X
+				else if (j == 9 && i == cs.Length-1 && Char.ToUpper(cs[i]) == 'X') idigs[j++] = 10; // an ISBN-10's last character X
 			}
 
 			// Ten digits are prefixed with 978; idigs[12] then holds the ISBN-10's own check digit
