@@ -227,7 +227,7 @@ namespace svgISBN
 			// guard at right
 			sc.rect(righti, 0, unit, 26); righti += unit*2;
 			sc.rect(righti, 0, unit, 26); righti += unit;
-			return sc.msgBoxSVG();
+			return sc.toSVG();
 		}
 
 		static void Main(string[] args)

@@ -58,7 +58,7 @@ namespace svgISBN
 		/// <summary>
 		/// Before any element is added, this returns an empty svg element.
 		/// </summary>
-		public string msgBoxSVG()
+		public string toSVG()
 		{
 			return svgLeadString + builtMarkup + svgTrailString;
 		}
