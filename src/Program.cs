@@ -190,8 +190,7 @@ namespace svgISBN
 			// line at lead
 			sc.rect(righti, 0, unit, 26); righti += unit*2;
 			sc.rect(righti, 0, unit, 26); righti += unit;
-			string first6val = first6[f];
-			char[] first6digits = first6val.ToCharArray();
+			char[] first6digits = first6[f].ToCharArray();
 			for (i=1; i<7; i++)
 			{
 				string useCode = null;
